@@ -153,7 +153,7 @@ public class NetApi32
         string[]	servs = new string[(int)entriesread];
         for (int	i = 0;i < entriesread ;i++)
         {
-            IntPtr	ItemData = new IntPtr(bufptr.ToInt32() + (i * size));
+            IntPtr	ItemData = new IntPtr(bufptr.ToInt64() + (i * size));
             SERVER_INFO_100	servInfo= (SERVER_INFO_100)Marshal.PtrToStructure(ItemData,t);
             servs[i] = Marshal.PtrToStringUni(servInfo.sv100_name);
         }
@@ -189,7 +189,7 @@ public class NetApi32
         ServerInfo[]	serv = new ServerInfo[(int)entriesread];
         for (int	i = 0;i < entriesread ;i++)
         {
-            IntPtr	ItemData = new IntPtr(bufptr.ToInt32() + (i * size));
+            IntPtr	ItemData = new IntPtr(bufptr.ToInt64() + (i * size));
             SERVER_INFO_101	servInfo= (SERVER_INFO_101)Marshal.PtrToStructure(ItemData,t);
             serv[i].ServerName = Marshal.PtrToStringUni(servInfo.sv101_name);
             // A platform value that is not in the enum is kept as its raw number.
