@@ -422,6 +422,17 @@ namespace eInventory
 
             // AntiVirusInformation
             XmlElement av = doc.CreateElement("AntiVirusInformation");
+            XmlSubEle = doc.CreateElement("AntiVirusSoftware");
+            XmlSubEle.AppendChild(doc.CreateTextNode(inv.AntiVirusSoftware));
+            av.AppendChild(XmlSubEle);
+
+            XmlSubEle = doc.CreateElement("AntiVirusEngine");
+            XmlSubEle.AppendChild(doc.CreateTextNode(inv.AntiVirusEng));
+            av.AppendChild(XmlSubEle);
+
+            XmlSubEle = doc.CreateElement("AntiVirusPattern");
+            XmlSubEle.AppendChild(doc.CreateTextNode(inv.AntiVirusPattern));
+            av.AppendChild(XmlSubEle);
 
             // The root element is built last and only now receives the child sections, so the
             // order of the AppendChild calls sets the order of the sections in the output.
