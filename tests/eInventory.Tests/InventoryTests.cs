@@ -65,7 +65,7 @@ namespace eInventory.Tests
             foreach (Inv.NetworkAdapter na in d.NetworkAdapters)
             {
                 string dev = Regex.Match(ipaddr, @"\d+: (\S+)\s+inet " + Regex.Escape(na.IPAddress) + "/").Groups[1].Value;
-                Assert.Matches(Regex.Escape(dev) + ":.*link/ether " + na.MACAddress.ToLowerInvariant(), ipaddr);
+                Assert.Matches(Regex.Escape(dev) + "(@\\S+)?:.*link/ether " + na.MACAddress.ToLowerInvariant(), ipaddr);
             }
             Assert.Contains(d.DiskDrives, dk => ulong.Parse(dk.Size) > 0);
 
