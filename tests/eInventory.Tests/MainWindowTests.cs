@@ -44,7 +44,7 @@ namespace eInventory.Tests
             using (MainForm form = Open())
             {
                 ListView lv = Browsed(form, 3);
-                Assert.Equal(new[] { "on", "localhost", "127.0.0.1", "", "WG1", "here" },
+                Assert.Equal(new[] { "localhost", "on", "127.0.0.1", "", "WG1", "here" },
                     lv.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
                 Assert.Equal(new[] { "WG1", "WG1", "WG2" }, Window.Column(lv, 4));
                 Assert.Equal(new[] { "127.0.0.1", "127.0.0.10", "127.0.0.9" }, Window.Column(lv, 2));
@@ -60,7 +60,7 @@ namespace eInventory.Tests
                 Window.Click(form, "menuItemSetting");
                 Assert.Equal(20f, lv.Font.Size);
                 Window.Click(form, "menuItemBrowse");
-                Window.Until(() => lv.Items.Count == 1 && lv.Items[0].SubItems[1].Text == "127.0.0.9");
+                Window.Until(() => lv.Items.Count == 1 && lv.Items[0].Text == "127.0.0.9");
             }
         }
 
@@ -113,7 +113,7 @@ namespace eInventory.Tests
                 ListView lv = Window.Get<ListView>(form, "listViewComputer");
                 Window.Click(form, "menuItemScan");
                 Window.Until(() => lv.Items.Count == 1);
-                Assert.Equal(new[] { "on", "PC-ONE", "127.0.0.1", "", "WORKGRP", "" },
+                Assert.Equal(new[] { "PC-ONE", "on", "127.0.0.1", "", "WORKGRP", "" },
                     lv.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
             }
         }
@@ -132,7 +132,7 @@ namespace eInventory.Tests
                     Window.Click(form, "menuItemScan");
                     Window.Until(() => lv.Items.Count == 1);
                     Assert.Equal("127.0.0.1", lv.Items[0].SubItems[2].Text);
-                    Assert.Equal("localhost", lv.Items[0].SubItems[1].Text);
+                    Assert.Equal("localhost", lv.Items[0].Text);
                 }
             }
             finally

@@ -11,7 +11,14 @@ namespace eInventory.Tests
     {
         public static T Get<T>(object form, string name)
         {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            for (Type t = form.GetType(); ; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (f != null)
+                {
+                    return (T)f.GetValue(form);
+                }
+            }
         }
 
         public static void Click(object form, string name)
@@ -32,7 +39,7 @@ namespace eInventory.Tests
         }
 
         /// <summary>Runs act on the next dialog of type T once it is open (it must close it).</summary>
-        public static void OnDialog<T>(Action<T> act) where T : Form
+        public static void OnDialog<T>(Action<T> act, Func<T, bool> which = null) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
@@ -40,7 +47,7 @@ namespace eInventory.Tests
             {
                 foreach (Form f in Application.OpenForms)
                 {
-                    if (f is T && f.Visible)
+                    if (f is T && f.Visible && (which == null || which((T)f)))
                     {
                         timer.Stop();
                         act((T)f);
@@ -49,6 +56,29 @@ namespace eInventory.Tests
                 }
             };
             timer.Start();
+        }
+
+        /// <summary>Answers the next message box; the result gives the text it showed.</summary>
+        public static Func<string> OnMessageBox(DialogResult answer)
+        {
+            string text = null;
+            OnDialog<Form>(f =>
+            {
+                text = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                f.DialogResult = answer;
+            }, f => f.GetType().Name == "MessageBoxForm");
+            return () => text;
+        }
+
+        /// <summary>Picks path in the next showing of a file dialog.</summary>
+        public static void OnFileDialog(FileDialog dialog, string path)
+        {
+            Form form = (Form)typeof(CommonDialog).GetField("form", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            OnDialog<Form>(f =>
+            {
+                Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Get<Button>(dialog, "openSaveButton").PerformClick();
+            }, f => f == form);
         }
 
         public static void ColumnClick(ListView lv, int column)
