@@ -58,9 +58,17 @@ namespace System.Management
             Computer = parts.Length > 1 ? parts[0] : ".";
         }
 
+        // Whether Computer is this machine, worked out on the first Connect: every query and method
+        // call connects again, and the name need not be looked up each time.
+        private bool? thisMachine;
+
         public void Connect()
         {
-            if (!WmiHost.IsThisMachine(Computer))
+            if (thisMachine == null)
+            {
+                thisMachine = WmiHost.IsThisMachine(Computer);
+            }
+            if (!thisMachine.Value)
             {
                 throw new COMException("The RPC server is unavailable.", unchecked((int)0x800706BA));
             }
