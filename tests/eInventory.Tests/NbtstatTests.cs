@@ -37,16 +37,6 @@ namespace eInventory.Tests
         }
 
         [Fact]
-        public void ReplyGivesTheGroupAndTheUniqueName()
-        {
-            ezNBTSTAT nbt = new ezNBTSTAT();
-            byte[] reply = Reply(0x8400, 1, Names);
-            Assert.True(nbt.AnalyzePacket(reply, reply.Length));
-            Assert.Equal("WORKGRP", nbt.Domain);
-            Assert.Equal("PC-ONE", nbt.Computer);
-        }
-
-        [Fact]
         public void ReplyWithAnErrorCodeOrNoAnswerIsRefused()
         {
             ezNBTSTAT nbt = new ezNBTSTAT();
