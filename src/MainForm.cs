@@ -122,8 +122,11 @@ namespace eInventory
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                // 参照リストが取得できないときは空の一覧のままにせずエラーを表示する
+                this.Invoke(new Action<string>(ShowError), ex.Message);
+            }
         }
 
         private void menuItemScan_Click(object sender, EventArgs e)

@@ -145,7 +145,12 @@ public class NetApi32
         uint	servertype = (uint)stype;
         uint	resumed_handle = 0;
 
-        NetServerEnum(servername,level,out bufptr, prefmaxlen,out entriesread,out totalentries,servertype,domain, ref resumed_handle);
+        int status = NetServerEnum(servername,level,out bufptr, prefmaxlen,out entriesread,out totalentries,servertype,domain, ref resumed_handle);
+        // 234 (ERROR_MORE_DATA) still hands back the entries read; any other error is thrown.
+        if (status != 0 && status != 234)
+        {
+            throw new System.ComponentModel.Win32Exception(status);
+        }
 
         Type	t = typeof(SERVER_INFO_100);
         // Entries sit back to back, so entry i starts at bufptr + i × size.
@@ -183,7 +188,12 @@ public class NetApi32
         uint	totalentries;
         uint	servertype = (uint)stype;
         uint	resumed_handle = 0;
-        NetServerEnum(servername,level,out bufptr, prefmaxlen,out entriesread,out totalentries,servertype,domain, ref resumed_handle);
+        int status = NetServerEnum(servername,level,out bufptr, prefmaxlen,out entriesread,out totalentries,servertype,domain, ref resumed_handle);
+        // 234 (ERROR_MORE_DATA) still hands back the entries read; any other error is thrown.
+        if (status != 0 && status != 234)
+        {
+            throw new System.ComponentModel.Win32Exception(status);
+        }
         Type	t = typeof(SERVER_INFO_101);
         int		size = Marshal.SizeOf(t);
         ServerInfo[]	serv = new ServerInfo[(int)entriesread];

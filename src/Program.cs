@@ -83,8 +83,12 @@ namespace eInventory
                         }
                     }
                 }
-                catch
-                { }
+                catch (Exception ex)
+                {
+                    // Rows written so far stay; the message and exit code 1 tell of the failure.
+                    Console.Error.WriteLine(ex.Message);
+                    Environment.ExitCode = 1;
+                }
             }
         }
     }

@@ -61,6 +61,13 @@ namespace eInventory.Tests
                 Assert.Equal(20f, lv.Font.Size);
                 Window.Click(form, "menuItemBrowse");
                 Window.Until(() => lv.Items.Count == 1 && lv.Items[0].Text == "127.0.0.9");
+
+                // A browse list that can't be had shows its error instead of an empty list alone.
+                Environment.SetEnvironmentVariable("NETAPI32_BROWSE_LIST", "/nonexistent");
+                Func<string> error = Window.OnMessageBox(DialogResult.OK);
+                Window.Click(form, "menuItemBrowse");
+                Window.Until(() => error() != null);
+                Assert.Empty(lv.Items);
             }
         }
 
