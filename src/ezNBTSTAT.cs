@@ -120,24 +120,24 @@ internal class ezNBTSTAT
 			//ポート番号
 			int nPort =137;
 			// Socket生成
-			Socket s = new System.Net.Sockets.Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-			// 送信先情報作成
-			IPEndPoint ipPeer = new System.Net.IPEndPoint(IPAddress.Parse(ipAddress),nPort);
-			// タイムアウト時間格納
-			s.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.ReceiveTimeout,nMilliseconds);
-			// 送信
-			int	nSize = s.SendTo(vSendData, vSendData.Length, SocketFlags.None, ipPeer);
-			if (nSize==vSendData.Length){
-				//受信
-				EndPoint	ep = ipPeer;
-				byte[]		recv = new byte[4096];
-				int	nReceive = s.ReceiveFrom( recv, ref ep);
-				// 受信データ解析
-				if (nReceive>0){
-					bResult = AnalyzePacket(recv,nReceive);
+			using (Socket s = new System.Net.Sockets.Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp)){
+				// 送信先情報作成
+				IPEndPoint ipPeer = new System.Net.IPEndPoint(IPAddress.Parse(ipAddress),nPort);
+				// タイムアウト時間格納
+				s.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.ReceiveTimeout,nMilliseconds);
+				// 送信
+				int	nSize = s.SendTo(vSendData, vSendData.Length, SocketFlags.None, ipPeer);
+				if (nSize==vSendData.Length){
+					//受信
+					EndPoint	ep = ipPeer;
+					byte[]		recv = new byte[4096];
+					int	nReceive = s.ReceiveFrom( recv, ref ep);
+					// 受信データ解析
+					if (nReceive>0){
+						bResult = AnalyzePacket(recv,nReceive);
+					}
 				}
 			}
-			s.Close();
 		}catch(Exception ex)
         {
             Console.WriteLine(ex.ToString());

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using Xunit;
 
@@ -46,6 +49,17 @@ namespace eInventory.Tests
             Assert.False(nbt.AnalyzePacket(none, none.Length));
             byte[] query = Reply(0x0000, 1, Names);
             Assert.False(nbt.AnalyzePacket(query, query.Length));
+
+            // A query that times out closes its socket all the same.
+            using (UdpClient silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 137)))
+            {
+                int open = Directory.GetFiles("/proc/self/fd").Length;
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.False(nbt.Execute("127.0.0.1", 100));
+                }
+                Assert.Equal(open, Directory.GetFiles("/proc/self/fd").Length);
+            }
         }
     }
 }
