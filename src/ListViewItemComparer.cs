@@ -131,9 +131,10 @@ namespace eInventory
                     string x1 = string.Empty;
                     string y1 = string.Empty;
 
-                    if (listViewX.SubItems[nColumn].Text == "")
+                    if (nColumn >= listViewX.SubItems.Count || listViewX.SubItems[nColumn].Text == "")
                     {
-                        // An empty cell counts as -1, so blanks sort before 0 in ascending order.
+                        // An empty or missing cell counts as -1, so blanks sort before 0 in
+                        // ascending order.
                         x1 = "-1";
                     }
                     else
@@ -149,7 +150,7 @@ namespace eInventory
                         x1 = x1.Replace(" ", "");
                     }
 
-                    if (listViewY.SubItems[nColumn].Text == "")
+                    if (nColumn >= listViewY.SubItems.Count || listViewY.SubItems[nColumn].Text == "")
                     {
                         y1 = "-1";
                     }
@@ -209,7 +210,7 @@ namespace eInventory
                     }
                     else
                     {
-                        // An item missing the column sorts after one that has it.
+                        // An item that has the column sorts after one missing it.
                         compareResult = 1;
                     }
                 }

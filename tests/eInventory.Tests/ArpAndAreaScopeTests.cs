@@ -1,4 +1,5 @@
 using System.Net;
+using System.Windows.Forms;
 using Xunit;
 
 namespace eInventory.Tests
@@ -42,6 +43,18 @@ namespace eInventory.Tests
             Assert.Equal("10.1.0.1", a.GetNextAddress(IPAddress.Parse("10.1.0.0")).ToString());
             Assert.Equal("10.1.1.0", a.GetNextAddress(IPAddress.Parse("10.1.0.255")).ToString());
             Assert.Null(a.GetNextAddress(IPAddress.Parse("10.1.255.255")));
+        }
+
+        [Fact]
+        public void NumberSortPutsARowWithoutTheColumnFirst()
+        {
+            ListViewItemComparer c = new ListViewItemComparer();
+            c.SortMode = ListViewItemComparer.ComparerMode.Integer;
+            c.SortColumn = 2;
+            ListViewItem full = new ListViewItem(new[] { "10.0.0.0", "255.0.0.0", "1,024" });
+            ListViewItem shorter = new ListViewItem("10.1.0.0");
+            Assert.Equal(1, c.Compare(full, shorter));
+            Assert.Equal(-1, c.Compare(shorter, full));
         }
     }
 }
