@@ -285,6 +285,7 @@ namespace eInventory
             }
             catch
             {
+                xr.Close();
                 return null;
             }
             return data;
@@ -499,9 +500,6 @@ namespace eInventory
                     // is overwritten.
                     string stempfile = String.Format(@"{0}\{1}{2}", stemppath, computer, ".xml");
 
-                    // filename is set before the request is made. If the download fails, the
-                    // File.Exists check below looks at whatever is already at that temporary path.
-                    filename = stempfile;
                     WebRequest req = WebRequest.Create(su);
                     WebResponse resp = req.GetResponse();
                     using (Stream stm = resp.GetResponseStream())
@@ -515,6 +513,9 @@ namespace eInventory
                         }
                     }
                     resp.Close();
+                    // filename is set only once the download has succeeded, so a failed download
+                    // never reads an older file left at that temporary path.
+                    filename = stempfile;
                     isremotefile = true;
                 }
                 catch { }
@@ -1141,6 +1142,7 @@ namespace eInventory
             public string user;
             public string pass;
             public bool reboot;
+            public bool succeeded;
 
             public ShutdownInfo(string c, string u, string p, bool r)
             {
@@ -1162,8 +1164,9 @@ namespace eInventory
         public static bool Shutdown(string computer, string user, string pass, bool reboot)
         {
             Thread trd = new Thread(ShutdownThread);
-            trd.Start(new ShutdownInfo(computer, user, pass, reboot));
-            return trd.Join(30000);
+            ShutdownInfo si = new ShutdownInfo(computer, user, pass, reboot);
+            trd.Start(si);
+            return trd.Join(30000) && si.succeeded;
         }
 
         private static void ShutdownThread(object o)
@@ -1198,7 +1201,8 @@ namespace eInventory
                     inParams["Reserved"] = 0;
 
                     // Execute the method.
-                    mo.InvokeMethod("Win32Shutdown", inParams, null);
+                    ManagementBaseObject outParams = mo.InvokeMethod("Win32Shutdown", inParams, null);
+                    si.succeeded = Convert.ToUInt32(outParams["ReturnValue"]) == 0;
 
                     // Only the first operating system instance is acted on.
                     break;
@@ -1222,6 +1226,7 @@ namespace eInventory
             public string newcomputer;
             public string user;
             public string pass;
+            public bool succeeded;
 
             public RenameComputerInfo(string c, string n, string u, string p)
             {
@@ -1243,8 +1248,9 @@ namespace eInventory
         public static bool RenameComputer(string computer, string newname, string user, string pass)
         {
             Thread trd = new Thread(RenameComputerThread);
-            trd.Start(new RenameComputerInfo(computer, newname, user, pass));
-            return trd.Join(30000);
+            RenameComputerInfo ri = new RenameComputerInfo(computer, newname, user, pass);
+            trd.Start(ri);
+            return trd.Join(30000) && ri.succeeded;
         }
 
         private static void RenameComputerThread(object o)
@@ -1271,7 +1277,8 @@ namespace eInventory
                     inParams["Name"] = ri.newcomputer;
 
                     // Execute the method.
-                    mo.InvokeMethod("Rename", inParams, null);
+                    ManagementBaseObject outParams = mo.InvokeMethod("Rename", inParams, null);
+                    ri.succeeded = Convert.ToUInt32(outParams["ReturnValue"]) == 0;
 
                     break;
                 }
