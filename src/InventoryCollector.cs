@@ -650,7 +650,7 @@ namespace eInventory
             {
                 if (mo["Caption"] != null)
                 {
-                    _data.Platform = mo["Caption"].ToString().Trim();;
+                    _data.Platform = mo["Caption"].ToString().Trim();
                 }
                 if (mo["SerialNumber"] != null)
                 {
@@ -690,7 +690,7 @@ namespace eInventory
 
                     // Each printer overwrites the name until one has bit 0x4 (Default) set in
                     // Attributes. If none is the default, the last printer listed is kept.
-                    _data.DefaultPrinter = mo["Name"].ToString().Trim(); ;
+                    _data.DefaultPrinter = mo["Name"].ToString().Trim();
                     if ((((uint)mo["Attributes"] & 0x4)) > 0)
                     {
                         break;
@@ -708,15 +708,15 @@ namespace eInventory
             {
                 if (mo["Domain"] != null)
                 {
-                    _data.Domain = mo["Domain"].ToString().Trim(); ;
+                    _data.Domain = mo["Domain"].ToString().Trim();
                 }
                 if (mo["UserName"] != null)
                 {
-                    _data.LogonUser = mo["UserName"].ToString().Trim(); ;
+                    _data.LogonUser = mo["UserName"].ToString().Trim();
                 }
                 if (mo["Model"] != null)
                 {
-                    _data.ModelNumber = mo["Model"].ToString().Trim(); ;
+                    _data.ModelNumber = mo["Model"].ToString().Trim();
                 }
                 break;
             }
@@ -729,7 +729,7 @@ namespace eInventory
             {
                 if (mo["SerialNumber"] != null)
                 {
-                    _data.SerialNumber = mo["SerialNumber"].ToString().Trim(); ;
+                    _data.SerialNumber = mo["SerialNumber"].ToString().Trim();
                 }
                 break;
             }
@@ -742,12 +742,12 @@ namespace eInventory
             {
                 if (mo["Name"] != null)
                 {
-                    _data.Processor = mo["Name"].ToString().Trim(); ;
+                    _data.Processor = mo["Name"].ToString().Trim();
                 }
                 if (mo["MaxClockSpeed"] != null)
                 {
                     // MaxClockSpeed is in MHz and is stored as raw text.
-                    _data.Frequency = mo["MaxClockSpeed"].ToString().Trim(); ;
+                    _data.Frequency = mo["MaxClockSpeed"].ToString().Trim();
                 }
                 break;
             }
@@ -814,7 +814,7 @@ namespace eInventory
         /// </summary>
         private string[] EnumKey(ref ManagementClass mng, uint mkey, string key)
         {
-            string[] results = new string[0];;
+            string[] results = new string[0];
             object[] parms = new object[3];
             parms[0] = mkey;
             parms[1] = key;
@@ -1116,7 +1116,7 @@ namespace eInventory
                 {
                     if (mo["Name"] != null)
                     {
-                        list.Add(mo["Name"].ToString().Trim());;
+                        list.Add(mo["Name"].ToString().Trim());
                     }
                 }
                 errlast = string.Empty;
