@@ -23,7 +23,7 @@ internal class ezNBTSTAT
 		public	ushort	identification;	    // Transaction ID
 		public	ushort	flags;			    // Flags
 		public	ushort	qd_count;		    // Questions
-		public	ushort	an_aount;		    // Answer RRs
+		public	ushort	an_count;		    // Answer RRs
 		public	ushort	ns_count;	        // Author RRs
 		public	ushort	ar_count;		    // Additional RRs
 	}
@@ -33,7 +33,7 @@ internal class ezNBTSTAT
 	/// With Pack=1 and a 33-byte ANSI ByValTStr, this marshals to 38 bytes (1+33+2+2). The parser
 	/// skips each question by this fixed size.
 	/// </summary>
-	[StructLayout(LayoutKind.Sequential,Pack=1),]
+	[StructLayout(LayoutKind.Sequential,Pack=1)]
 		private struct QNSection {
 		public byte		name_len;		    // Name Length
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst=33)]
@@ -188,7 +188,7 @@ internal class ezNBTSTAT
 					{
 						throw new System.Exception();
 					}
-					if (Htons(header.an_aount)<1)
+					if (Htons(header.an_count)<1)
 					{
 						throw new System.Exception();
 					}
