@@ -768,18 +768,18 @@ namespace eInventory
                     na.IPAddress = ips[0].ToString().Trim();
                     na.MACAddress = mo["MACAddress"].ToString().Trim();
 
-                    // isnew becomes true when an adapter with the same first IP is already listed,
+                    // listed becomes true when an adapter with the same first IP is already listed,
                     // and in that case the new one is skipped.
-                    bool isnew = false;
+                    bool listed = false;
                     foreach (InventoryData.NetworkAdapter item in _data.NetworkAdapters)
                     {
                         if (item.IPAddress == na.IPAddress)
                         {
-                            isnew = true;
+                            listed = true;
                             break;
                         }
                     }
-                    if (isnew == false)
+                    if (listed == false)
                     {
                         _data.NetworkAdapters.Add(na);
                     }
