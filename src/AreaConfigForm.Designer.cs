@@ -177,7 +177,7 @@ namespace eInventory
             this.Name = "AreaConfigForm";
             this.ShowInTaskbar = false;
             this.Text = "検索範囲設定";
-            this.Load += new System.EventHandler(this.IpConfig_Load);
+            this.Load += new System.EventHandler(this.AreaConfigForm_Load);
             this.groupBox1.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -37,7 +37,7 @@ namespace eInventory
             }
         }
 
-        private void IpConfig_Load(object sender, EventArgs e)
+        private void AreaConfigForm_Load(object sender, EventArgs e)
         {
             // A fresh sorter per load means sort column starts at -1, so the first header click
             // always sorts ascending.
@@ -262,7 +262,7 @@ namespace eInventory
             ipList.Add("サブネットアドレス");
 
             // Column kinds are chosen by header text, so these strings must stay equal to the
-            // captions set in IpConfig_Load.
+            // captions set in AreaConfigForm_Load.
             if (cList.Contains(this.listViewArea.Columns[e.Column].Text))
             {
                 //数字の昇降ソート//
