@@ -70,7 +70,7 @@ public class AreaScope
 
 		//	論理積
 		target1 = target1 & target2;	
-		vNetwork = new IPAddress((long)target1);
+		vNetwork = new IPAddress(target1);
 	}
 	private void BuildBroadcast(){
 		byte[] vByteIP;
@@ -89,7 +89,7 @@ public class AreaScope
 		target2 = ~target2;
 		// ネットと和
 		target1 = target1 | target2;
-		vBroadcast = new IPAddress((long)target1);
+		vBroadcast = new IPAddress(target1);
 	}
 
 	/// <summary>
@@ -97,10 +97,7 @@ public class AreaScope
 	/// </summary>
 	public IPAddress GetStartAddress(){
 		// The range starts at the network address itself, not at the first host.
-		byte[]    src;
-		src = vNetwork.GetAddressBytes();
-		IPAddress vWork = new IPAddress(src);
-		return vWork;
+		return new IPAddress(vNetwork.GetAddressBytes());
 	}
 
 	public IPAddress GetNextAddress(IPAddress vCurrent){
@@ -132,8 +129,7 @@ public class AreaScope
 			}else{
 				vBytesCurrent[3]      =(byte)(vBytesCurrent[3]+1);
 			}
-			IPAddress vWork = new IPAddress(vBytesCurrent);
-			vNext = vWork;
+			vNext = new IPAddress(vBytesCurrent);
 		}
 		return vNext;
 	}

@@ -765,7 +765,7 @@ namespace eInventory
                 {
                     InventoryData.NetworkAdapter na = new InventoryData.NetworkAdapter();
                     string[] ips = (string[])mo["IPAddress"];
-                    na.IPAddress = ips[0].ToString().Trim();
+                    na.IPAddress = ips[0].Trim();
                     na.MACAddress = mo["MACAddress"].ToString().Trim();
 
                     // listed becomes true when an adapter with the same first IP is already listed,

@@ -31,14 +31,13 @@ namespace eInventory
             // 一覧の右クリックメニューは「操作」メニューと同じ項目
             foreach (ToolStripItem item in this.menuItemAction.DropDownItems)
             {
-                ToolStripItem source = item;
-                if (source is ToolStripSeparator)
+                if (item is ToolStripSeparator)
                 {
                     this.contextMenuStripComputer.Items.Add(new ToolStripSeparator());
                 }
                 else
                 {
-                    this.contextMenuStripComputer.Items.Add(source.Text, null, (sender, e) => source.PerformClick());
+                    this.contextMenuStripComputer.Items.Add(item.Text, null, (sender, e) => item.PerformClick());
                 }
             }
         }

@@ -110,9 +110,8 @@ internal class ezNBTSTAT
 		// The buffer is pinned so both structs can be written straight into it: the header at
 		// offset 0 and the question at offset 12, 50 bytes in all.
 		fixed (byte* pDestination = vSendData){		
-			IntPtr pPointer = (IntPtr)pDestination;
 			// ヘッダ格納
-			Marshal.StructureToPtr(header,pPointer,true);
+			Marshal.StructureToPtr(header,(IntPtr)pDestination,true);
 			// 問い合わせ部格納
 			Marshal.StructureToPtr(qn,(IntPtr)(pDestination + nHeaderSize),true);
 		}
@@ -168,14 +167,13 @@ internal class ezNBTSTAT
 				// 受信データ取得
 				fixed (byte* pDestination = vData)
 				{
-					IntPtr	pPointer = (IntPtr)pDestination;
 					//	パケットが正しいか？
 					if (nPos + nNBTHeaderSize > nLength)
 					{
 						throw new System.Exception();
 					}
 					//	ヘッダ取得
-					header = (NBTHeader)Marshal.PtrToStructure(pPointer, typeof(NBTHeader));
+					header = (NBTHeader)Marshal.PtrToStructure((IntPtr)pDestination, typeof(NBTHeader));
 					nPos += nNBTHeaderSize;
 					//	応答パケットか？
 					int	rcode  = Htons(header.flags) & 0xf;
